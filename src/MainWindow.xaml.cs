@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using Microsoft.Win32;
 
 namespace EditorZ;
@@ -187,6 +188,23 @@ public partial class MainWindow : Window
         Properties.Settings.Default.Theme = themeName;
         Properties.Settings.Default.Save();
 
+    }
+
+    /// <summary>
+    /// Repaints the named parts from the current theme's brushes. It is also the window's Activated
+    /// handler, so a window started in LightMode, where the toggle raises no event, is painted too.
+    /// The menu keeps its system colours.
+    /// </summary>
+    private void Window_Activated(object sender, EventArgs e)
+    {
+        mainWindowBorder.Background = (Brush)FindResource("WindowBackground");
+        Input.Background = (Brush)FindResource("EditorBackground");
+        Input.Foreground = (Brush)FindResource("EditorForeground");
+        labelProgramName.Foreground = (Brush)FindResource("LabelForeground");
+        ZoomLabel.Foreground = (Brush)FindResource("LabelForeground");
+        btnMinimizeColor.Stroke = (Brush)FindResource("ButtonStroke");
+        btnCloseColor1From2.Stroke = (Brush)FindResource("ButtonStroke");
+        btnCloseColor2From2.Stroke = (Brush)FindResource("ButtonStroke");
     }
 
     private void TextBoxInput(object sender, RoutedEventArgs e)

@@ -44,15 +44,23 @@ public partial class MainWindow : Window
 
         if (!string.IsNullOrEmpty(fileName))
         {
-            using (FileStream file = File.OpenRead(fileName))
+            // A missing or unreadable file is reported, and the editor starts empty.
+            try
             {
-                using (StreamReader reader = new StreamReader(file))
+                using (FileStream file = File.OpenRead(fileName))
                 {
-                    Input.Text = reader.ReadToEnd();
-                    currentFilePath = fileName;
+                    using (StreamReader reader = new StreamReader(file))
+                    {
+                        Input.Text = reader.ReadToEnd();
+                        currentFilePath = fileName;
+                    }
                 }
+                tmpTextContent = Input.Text;
             }
-            tmpTextContent = Input.Text;
+            catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+            {
+                MessageBox.Show(ex.Message, "Text Editor", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
     }
@@ -259,15 +267,22 @@ public partial class MainWindow : Window
         };
         if (open_file_dialog.ShowDialog() == true)
         {
-            using (FileStream file = File.OpenRead(open_file_dialog.FileName))
+            try
             {
-                using (StreamReader reader = new StreamReader(file))
+                using (FileStream file = File.OpenRead(open_file_dialog.FileName))
                 {
-                    Input.Text = reader.ReadToEnd();
-                    currentFilePath = open_file_dialog.FileName;
+                    using (StreamReader reader = new StreamReader(file))
+                    {
+                        Input.Text = reader.ReadToEnd();
+                        currentFilePath = open_file_dialog.FileName;
+                    }
                 }
+                tmpTextContent = Input.Text;
             }
-            tmpTextContent = Input.Text;
+            catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+            {
+                MessageBox.Show(ex.Message, "Text Editor", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
     }
     private void btnSave_Click(object sender, RoutedEventArgs e)
@@ -282,13 +297,21 @@ public partial class MainWindow : Window
             return;
         }
         // File.Create truncates an existing file. Encoding.UTF8.GetBytes emits no byte order mark.
-        using (FileStream file = File.Create(filePath))
+        // A failed write is reported and leaves tmpTextContent as it was.
+        try
         {
-            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(fileContent);
+            using (FileStream file = File.Create(filePath))
+            {
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(fileContent);
 
-            file.Write(bytes);
+                file.Write(bytes);
 
-            tmpTextContent = Input.Text;
+                tmpTextContent = Input.Text;
+            }
+        }
+        catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+        {
+            MessageBox.Show(ex.Message, "Text Editor", MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
     }
@@ -307,14 +330,21 @@ public partial class MainWindow : Window
 
         if (save_file_dialog.ShowDialog() == true)
         {
-            using (FileStream file = File.Create(save_file_dialog.FileName))
+            try
             {
-                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(fileContent);
+                using (FileStream file = File.Create(save_file_dialog.FileName))
+                {
+                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(fileContent);
 
-                file.Write(bytes);
+                    file.Write(bytes);
 
-                currentFilePath = save_file_dialog.FileName;
-                tmpTextContent = Input.Text;
+                    currentFilePath = save_file_dialog.FileName;
+                    tmpTextContent = Input.Text;
+                }
+            }
+            catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+            {
+                MessageBox.Show(ex.Message, "Text Editor", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -40,7 +39,7 @@ public partial class MainWindow : Window
 
 
         // The first command-line argument, if given, is loaded at startup.
-        string fileName = App.FilePath;
+        string? fileName = App.FilePath;
 
         if (!string.IsNullOrEmpty(fileName))
         {

@@ -176,7 +176,7 @@ public partial class MainWindow : Window
     {
         ChangeTheme("DarkMode");
         Window_Activated(sender, e);
-        TextBoxInput(sender, e);
+        FocusInput(sender, e);
         ThemeModeIconToggler.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://siteoforigin:,,,/Icons/DarkModeIcon16.png"));
     }
 
@@ -184,7 +184,7 @@ public partial class MainWindow : Window
     {
         ChangeTheme("LightMode");
         Window_Activated(sender, e);
-        TextBoxInput(sender, e);
+        FocusInput(sender, e);
         ThemeModeIconToggler.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://siteoforigin:,,,/Icons/LightModeIcon16.png"));
 
     }
@@ -214,7 +214,7 @@ public partial class MainWindow : Window
         btnCloseColor2From2.Stroke = (Brush)FindResource("ButtonStroke");
     }
 
-    private void TextBoxInput(object sender, RoutedEventArgs e)
+    private void FocusInput(object sender, RoutedEventArgs e)
     {
         // Returns keyboard focus to the editor after clicking the toggle.
         Input.Focus();

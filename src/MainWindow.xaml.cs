@@ -288,9 +288,7 @@ public partial class MainWindow : Window
     {
         string fileContent = Input.Text;
 
-        string filePath = currentFilePath;
-
-        if (string.IsNullOrEmpty(filePath))
+        if (string.IsNullOrEmpty(currentFilePath))
         { 
             btnSaveAs_Click(sender, e);
             return;
@@ -299,7 +297,7 @@ public partial class MainWindow : Window
         // A failed write is reported and leaves tmpTextContent as it was.
         try
         {
-            using (FileStream file = File.Create(filePath))
+            using (FileStream file = File.Create(currentFilePath))
             {
                 byte[] bytes = System.Text.Encoding.UTF8.GetBytes(fileContent);
 
